@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using NationalInstruments.InstrumentFramework.RFmx.RFSigAn;
 using NationalInstruments.InstrumentFramework.RFSigAn;
 using Strings = NationalInstruments.InstrumentFramework.RFSigAn.Resources.Strings;
-using rfLang = NationalInstruments.InstrumentFramework.RFSigAn;
 
 namespace NationalInstruments.InstrumentFramework.RFmx.BT.TwentydBBandwidth.Internal
 {
@@ -36,16 +35,16 @@ namespace NationalInstruments.InstrumentFramework.RFmx.BT.TwentydBBandwidth.Inte
         /// <summary>
         /// The trace is available only while both the measurement and its traces are enabled.
         /// </summary>
-        private static IEnumerable<rfLang.IDriverAttribute> CreateAttributesDeterminingTraceAvailability(IEnumerable<IDriverAttribute> modeAttributes)
+        private static IEnumerable<IDriverAttribute> CreateAttributesDeterminingTraceAvailability(IEnumerable<IDriverAttribute> modeAttributes)
         {
-            return new List<rfLang.IDriverAttribute>()
+            return new List<IDriverAttribute>()
             {
                 AttributeUtility.GetAttributeFromTag(modeAttributes, MeasurementEnabledTag),
                 AttributeUtility.GetAttributeFromTag(modeAttributes, MeasurementTraceEnabledTag)
             };
         }
 
-        private static rfLang.IDriverAttribute CreateSpectrumAttribute()
+        private static IDriverAttribute CreateSpectrumAttribute()
         {
             // The spectrum data comes from FetchTwentydBBandwidthSpectrum in dBm. Its state
             // depends on the same two enabled tags.
