@@ -1,6 +1,6 @@
 // Stand-in for the host framework's RF signal-analyzer types, which can't be had here: the contracts that
 // the host and a measurement plug-in share, the checkers and formatters of attributes, and the settings
-// panel builders. Only what the plug-in, the example and the tests call, doing what the jobs rest on.
+// panel builders. Only what the plug-in, the example and the tests call, each doing its real work.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,6 @@
 // Stand-in for the host framework's RFmx side, which can't be had here: the base classes of a measurement
 // and its results formatter, and the factories of driver attributes and traces. Only what the plug-in,
-// the example and the tests call, doing what the jobs rest on.
+// the example and the tests call, each doing its real work.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

@@ -9,7 +9,7 @@ using Xunit;
 namespace NationalInstruments.InstrumentFramework.RFmx.BT.TwentydBBandwidth.Tests
 {
     /// <summary>
-    /// Each job of the plug-in, through MeasurementFactory and the Measurement it creates, as the host joins them.
+    /// What the plug-in does, through MeasurementFactory and the Measurement it creates, as the host joins them.
     /// </summary>
     public class MeasurementTests
     {
